@@ -52,6 +52,7 @@ namespace TELTATRO.CatapultProjectUserInterfaceKit
             {
                 var recent = VariableManager.Instance.Recent.Where(Project.Variables.ContainsKey);
                 mList.Items.AddRange(recent.Concat(Project.Variables.Keys.Except(recent)).ToArray());
+                mList.SelectedIndex = mList.Items.Count > 0 ? 0 : -1;
             }
         }
     }
