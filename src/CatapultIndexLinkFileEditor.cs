@@ -88,12 +88,12 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
         }
 
         /// <summary>
-        /// Writes to "EvaluatedPhrase" are ignored so that no attribute by that name is written
-        /// into the file.
+        /// Writes to the evaluated columns are ignored so that no attribute by their names is
+        /// written into the file.
         /// </summary>
         override public void SetColumn(XmlNode root, string attribute, string value)
         {
-            if (attribute == "EvaluatedPhrase")
+            if (attribute == "EvaluatedTerm" || attribute == "EvaluatedLinkedTerm")
             {
                 return;
             }
@@ -221,7 +221,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
 
         /// <summary>
         /// param is expected to be a StringList holding [term, linkType]. Any other type falls back
-        /// to "Term" and "see". A list with fewer than two entries throws.
+        /// to "Term" and "see", and a list that lacks the link type falls back to "see".
         /// </summary>
         override public string CreateNewItemSource(object param)
         {
@@ -233,19 +233,17 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             }
             else
             {
-                // The term and link type go into the XML attributes unescaped, so quotes or
-                // ampersands in them give malformed XML.
-                t = sl[0];
+                t = System.Security.SecurityElement.Escape(sl[0]);
             }
 
             string linkType = null;
-            if (sl == null)
+            if (sl == null || sl.Count < 2)
             {
                 linkType = "see";
             }
             else
             {
-                linkType = sl[1];
+                linkType = System.Security.SecurityElement.Escape(sl[1]);
             }
             string l = StringResources.Get(19, "Other Term:Subterm");
             return string.Format(@"<IndexLink Term=""{0}"" LinkType=""{1}"" LinkedTerm=""{2}""></IndexLink>", t, linkType, l);
@@ -254,8 +252,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
         override public void Init()
         {
             base.Init();
-            // Every cell edit re-evaluates the whole grid, because EvaluatedPhrase is called here
-            // without a row.
+            // A cell edit re-evaluates only the edited row.
             this.GridView.CellValueChanged += new DataGridViewCellEventHandler(GridView_CellValueChanged);
             base.GridView.RowHeadersVisible = false;
         }
@@ -264,7 +261,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
         public void GridView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             // when TERM and LinkedTerm Column Changed or LinkType column changed, Evaluated Phrase will be evaluate and updated
-            EvaluatedPhrase();
+            EvaluatedPhrase(GridView.Rows[e.RowIndex]);
         }
 
         /// <summary>
@@ -361,8 +358,8 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
                         // first term is Term , second term should be Linked Term and and third is LinkType 
                         if (indexComparer.Equals(termValue, term) && indexComparer.Equals(linkedTermValue, linkedTerm) && linkTypeValue == linkType)
                         {
-                            // Column 1 is "EvaluatedTerm", the second column added in LoadColumns.
-                            GridView.CurrentCell = GridView[1, rIndex];
+                            // The Term cell, since the evaluated columns may be hidden.
+                            GridView.CurrentCell = GridView["Term", rIndex];
                             return true;
                         }
                     }
@@ -395,9 +392,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
 
             if (duplicateCount > 0 && warningCount == 0)
             {
-                // String 14 has no placeholder in its default text, so the count appears only if a
-                // localized string adds {0}.
-                CurrentWarning = string.Format(StringResources.Get(14, "Duplicate Term(s)"), duplicateCount);
+                CurrentWarning = string.Format(StringResources.Get(14, "{0} Duplicate Term(s)"), duplicateCount);
                 CurrentLongWarning = CurrentWarning;
             }
             else
