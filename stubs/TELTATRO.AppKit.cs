@@ -134,7 +134,7 @@ namespace TELTATRO.AppKit
         private const string SyncPrefix = "sync_attribute_";
         private readonly ToolTip mToolTip = new ToolTip();
         private Control mOwner;
-        internal XmlNode EditNode;
+        internal XmlNode EditNode { get; set; }
 
         public string HelpSystemCSHID { get; set; }
         /// <summary>

@@ -36,12 +36,13 @@ namespace TELTATRO.CatapultProjectKit
     {
         public static readonly string Extension = ".ixl";
 
+        /// <summary>
+        /// The stand-in needs nothing of the project to count repeated terms.
+        /// </summary>
         public CatapultIndexLinkFile(CatapultProject project)
         {
-            Project = project;
         }
 
-        public CatapultProject Project { get; }
         public XmlDocument Document { get; set; }
         /// <summary>
         /// The number of IndexLink elements whose Term repeats an earlier one's, without case.

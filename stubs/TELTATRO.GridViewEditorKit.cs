@@ -17,7 +17,7 @@ namespace TELTATRO.GridViewEditorKit
         /// <summary>
         /// Above 0, cell changes are not handled as user edits.
         /// </summary>
-        public int DisableOperations;
+        public int DisableOperations { get; set; }
     }
 
     public class GridViewPaneView
