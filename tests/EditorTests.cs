@@ -15,14 +15,15 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit.Tests
     public class EditorTests
     {
         [Fact]
-        public void OpenListsLinksWithTheirTypesAndHidesTheEvaluatedColumns()
+        public void OpenListsLinksWithTheirTypesAndHidesTheEvaluatedColumnsLeftAsWrittenWithoutAProject()
         {
             var editor = Host.Open("<IndexLink Term='a' LinkType='see'/><IndexLink Term='b' LinkType='seealso'/>"
-                + "<IndexLink Term='c' LinkType='sortas'/><IndexLink Term='d'/><IndexLink Term='e' LinkType='other'/>");
+                + "<IndexLink Term='c' LinkType='sortas'/><IndexLink Term='[%=A.B%]'/><IndexLink Term='e' LinkType='other'/>");
 
             Assert.Equal(new object[] { "See", "See Also", "Sort As", "See", "(bad link type)" },
                 editor.GridView.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["LinkType"].Value));
             Assert.Equal("c", editor.GridView["Term", 2].Value);
+            Assert.Equal("[%=A.B%]", editor.GridView["EvaluatedTerm", 3].Value);
             Assert.False(editor.GridView.Columns["EvaluatedTerm"].Visible);
             Assert.False(editor.GridView.Columns["EvaluatedLinkedTerm"].Visible);
         }

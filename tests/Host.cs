@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using System.Xml;
 using TELTATRO.AppKit;
 using TELTATRO.CatapultProjectKit;
-using TELTATRO.CatapultIndexLinkFileEditorKit;
 
 namespace TELTATRO.CatapultIndexLinkFileEditorKit.Tests
 {
@@ -36,18 +36,27 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit.Tests
 
         /// <summary>
         /// Runs the action while an Application.Idle handler hands the dialog of type T that it
-        /// opens to work, once.
+        /// opens to work, once. A failure in work closes the dialog and is thrown here.
         /// </summary>
         public static void WithDialog<T>(Action action, Action<T> work) where T : Dialog
         {
             bool done = false;
+            ExceptionDispatchInfo error = null;
             EventHandler idle = (sender, e) =>
             {
                 T dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
                 if (dialog != null && !done)
                 {
                     done = true;
-                    work(dialog);
+                    try
+                    {
+                        work(dialog);
+                    }
+                    catch (Exception x)
+                    {
+                        error = ExceptionDispatchInfo.Capture(x);
+                        dialog.Close();
+                    }
                 }
             };
             Application.Idle += idle;
@@ -63,6 +72,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit.Tests
             {
                 throw new InvalidOperationException("no dialog was shown");
             }
+            error?.Throw();
         }
 
         public static T Find<T>(Form form, string name) where T : Control
