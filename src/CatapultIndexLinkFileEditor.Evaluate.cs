@@ -13,7 +13,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
         /// of its column cell with each variable reference replaced by the variable's value in
         /// Project. A name that the project lacks, or a null Project, leaves the text as written.
         /// </summary>
-        private void EvaluatePhrase1(DataGridViewRow row, string column, string evaluatedColumn)
+        private void EvaluateColumn(DataGridViewRow row, string column, string evaluatedColumn)
         {
             IEnumerable<DataGridViewRow> rows = row != null ? new[] { row } : GridView.Rows.Cast<DataGridViewRow>();
             foreach (DataGridViewRow r in rows)

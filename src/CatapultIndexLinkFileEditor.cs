@@ -269,14 +269,10 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
         /// </summary>
         private void EvaluatedPhrase(DataGridViewRow row=null) {
             //When TERM column changed EvaluatedPhrase will be evaluated and updated
-            string termColumn = "Term";
-            string evaluatedTermColumn = "EvaluatedTerm";
-            EvaluatePhrase1(row, termColumn, evaluatedTermColumn);
+            EvaluateColumn(row, "Term", "EvaluatedTerm");
 
             // when LinkedTerm column changed Evaluated column Phrase will be evaluated and updated
-            string linkedtermColumn = "LinkedTerm";
-            string evaluatedLinkedTermColumn = "EvaluatedLinkedTerm";
-            EvaluatePhrase1(row, linkedtermColumn, evaluatedLinkedTermColumn);
+            EvaluateColumn(row, "LinkedTerm", "EvaluatedLinkedTerm");
 
         }
 
