@@ -318,22 +318,22 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             string linkedTerm = null;
             string linkType = null;
             StringComparer indexComparer = null;
-            if ((url.Tag as IndexSeeAlsoLink) != null)
+            if (url.Tag is IndexSeeAlsoLink)
             {//see and see also links
-                IndexSeeAlsoLink owp = (IndexSeeAlsoLink)url.Tag;
-                term = owp.Term;
-                linkedTerm = owp.LinkedTerm;
-                linkType = owp.LinkType;
-                indexComparer = owp.IndexComparer;
+                IndexSeeAlsoLink link = (IndexSeeAlsoLink)url.Tag;
+                term = link.Term;
+                linkedTerm = link.LinkedTerm;
+                linkType = link.LinkType;
+                indexComparer = link.IndexComparer;
 
             }
-            else if ((url.Tag as IndexSortAsLink) != null)
+            else if (url.Tag is IndexSortAsLink)
             {//sort as link
-                IndexSortAsLink owp = (IndexSortAsLink)url.Tag;
-                term = owp.Term;
-                linkedTerm = owp.SortAs;
+                IndexSortAsLink link = (IndexSortAsLink)url.Tag;
+                term = link.Term;
+                linkedTerm = link.SortAs;
                 linkType = "sortas";
-                indexComparer = owp.IndexComparer;
+                indexComparer = link.IndexComparer;
 
             }
 
