@@ -30,9 +30,9 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             mInsertVariableButton.ImageList = ExternalImageManager.Shared.GetImageList(new Url("resources:Images/Commands/TextInsertVariableCommand.Image.bmp", UriKind.RelativeOrAbsolute));
             mInsertVariableButton.ImageIndex = 0;
             SetToolTip(mInsertVariableButton, StringResources.Get(22, "Select Variable"));
-            mInsertVariableButton1.ImageList = ExternalImageManager.Shared.GetImageList(new Url("resources:Images/Commands/TextInsertVariableCommand.Image.bmp", UriKind.RelativeOrAbsolute));
-            mInsertVariableButton1.ImageIndex = 0;
-            SetToolTip(mInsertVariableButton1, StringResources.Get(23, "Select Variable"));
+            mInsertLinkedTermVariableButton.ImageList = ExternalImageManager.Shared.GetImageList(new Url("resources:Images/Commands/TextInsertVariableCommand.Image.bmp", UriKind.RelativeOrAbsolute));
+            mInsertLinkedTermVariableButton.ImageIndex = 0;
+            SetToolTip(mInsertLinkedTermVariableButton, StringResources.Get(23, "Select Variable"));
         }
         public override void InitLocalizedStrings()
         {
@@ -80,7 +80,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             InsertVariable(sync_attribute_Term);
         }
 
-        private void mInsertVariableButton1_Click(object sender, EventArgs e)
+        private void mInsertLinkedTermVariableButton_Click(object sender, EventArgs e)
         {
             InsertVariable(sync_attribute_LinkedTerm);
         }
@@ -143,7 +143,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             this.mInsertVariableButton = new System.Windows.Forms.Button();
             this.sync_attribute_Term = new System.Windows.Forms.TextBox();
             this.sync_attribute_LinkType = new System.Windows.Forms.GroupBox();
-            this.mInsertVariableButton1 = new System.Windows.Forms.Button();
+            this.mInsertLinkedTermVariableButton = new System.Windows.Forms.Button();
             this.mSortAs = new System.Windows.Forms.RadioButton();
             this.label1 = new System.Windows.Forms.Label();
             this.mSeeAlso = new System.Windows.Forms.RadioButton();
@@ -194,7 +194,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             this.sync_attribute_LinkType.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.sync_attribute_LinkType.Controls.Add(this.mInsertVariableButton1);
+            this.sync_attribute_LinkType.Controls.Add(this.mInsertLinkedTermVariableButton);
             this.sync_attribute_LinkType.Controls.Add(this.mSortAs);
             this.sync_attribute_LinkType.Controls.Add(this.label1);
             this.sync_attribute_LinkType.Controls.Add(this.mSeeAlso);
@@ -207,14 +207,14 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
             this.sync_attribute_LinkType.TabStop = false;
             this.sync_attribute_LinkType.Text = "Link";
             // 
-            // mInsertVariableButton1
+            // mInsertLinkedTermVariableButton
             // 
-            this.mInsertVariableButton1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.mInsertVariableButton1.Location = new System.Drawing.Point(410, 127);
-            this.mInsertVariableButton1.Name = "mInsertVariableButton1";
-            this.mInsertVariableButton1.Size = new System.Drawing.Size(30, 24);
-            this.mInsertVariableButton1.TabIndex = 17;
-            this.mInsertVariableButton1.Click += new System.EventHandler(this.mInsertVariableButton1_Click);
+            this.mInsertLinkedTermVariableButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.mInsertLinkedTermVariableButton.Location = new System.Drawing.Point(410, 127);
+            this.mInsertLinkedTermVariableButton.Name = "mInsertLinkedTermVariableButton";
+            this.mInsertLinkedTermVariableButton.Size = new System.Drawing.Size(30, 24);
+            this.mInsertLinkedTermVariableButton.TabIndex = 17;
+            this.mInsertLinkedTermVariableButton.Click += new System.EventHandler(this.mInsertLinkedTermVariableButton_Click);
             // 
             // mSortAs
             // 
@@ -331,7 +331,7 @@ namespace TELTATRO.CatapultIndexLinkFileEditorKit
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.RadioButton mSortAs;
         private System.Windows.Forms.Button mInsertVariableButton;
-        private System.Windows.Forms.Button mInsertVariableButton1;
+        private System.Windows.Forms.Button mInsertLinkedTermVariableButton;
         private System.Windows.Forms.Button mOK;
         private System.Windows.Forms.Button mCancel;
     }
