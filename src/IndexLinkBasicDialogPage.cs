@@ -12,7 +12,7 @@ using TELTATRO.CatapultProjectKit;
 namespace TELTATRO.CatapultIndexLinkFileEditorKit
 {
     /// <summary>
-    /// Properties dialog for one index link row. Controls named sync_attribute_X appear to be bound
+    /// Properties dialog for one index link row. Controls named sync_attribute_X are bound
     /// to the X attribute of the row's node, and the radio buttons' Tag values ("see", "seealso",
     /// "sortas") match the LinkType values the editor reads.
     /// </summary>
